@@ -206,6 +206,7 @@ namespace Tobii.Common.Input.Touchpad
             // Clearing the fields stops forwarding; a forward raised after this throws
             // NullReferenceException because the lambdas call the fields directly.
             Reset = null;
+            TwoFingerHeld = null;
             TouchDownHeld = null;
             RawEvent = null;
             DwellProgress = null;
