@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
@@ -119,10 +121,15 @@ namespace Tobii.Common.Tests
         }
 
         [Fact]
-        public void WithNoTouchpadTheServiceIsEmpty()
+        public void WithNoTouchpadTheServiceIsEmptyAndLogsIt()
         {
+            var log = new StringWriter();
+            var listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
             var service = Connect();
+            Trace.Listeners.Remove(listener);
 
+            Assert.Contains("Debug SynapticsTouchpad: Found 0 synaptics touchpads", log.ToString());
             Assert.False(service.HasSubscribers);
             Assert.Equal(new[] { 0, 0, 0 }, service.Debug());
         }
