@@ -10,7 +10,7 @@ namespace Tobii.Common.Input.Touchpad
         private void Init()
         {
             _deviceCtrl = new SynDeviceCtrl();
-            _packageCtrl = new SynPacketCtrl();
+            _packetCtrl = new SynPacketCtrl();
             _deviceCtrl.Select(_handle);
             _deviceCtrl.OnPacket += OnPacket;
             _deviceCtrl.Activate();

@@ -182,7 +182,7 @@ namespace Tobii.Common.Input.Touchpad
         private readonly SynapticsStateMachine _synapticsStateMachine;
         
         private SynDeviceCtrl _deviceCtrl;
-        private SynPacketCtrl _packageCtrl;
+        private SynPacketCtrl _packetCtrl;
         private float _lastDetectionPercentage;
         /// <summary>
         /// Slot 0 counts packets, slots 1 and 2 keep the last raw finger and extra-finger states.
@@ -252,7 +252,7 @@ namespace Tobii.Common.Input.Touchpad
 
             try
             {
-                _deviceCtrl.LoadPacket(_packageCtrl);
+                _deviceCtrl.LoadPacket(_packetCtrl);
             }
             catch (Exception e)
             {
@@ -261,8 +261,8 @@ namespace Tobii.Common.Input.Touchpad
                 return;
             }
 
-            fingerState = _packageCtrl.FingerState;
-            extraFingerState = _packageCtrl.GetLongProperty(SynPacketProperty.SP_ExtraFingerState);
+            fingerState = _packetCtrl.FingerState;
+            extraFingerState = _packetCtrl.GetLongProperty(SynPacketProperty.SP_ExtraFingerState);
 
             _lastDebugStates[0]++;
             _lastDebugStates[1] = fingerState;
@@ -273,7 +273,7 @@ namespace Tobii.Common.Input.Touchpad
             lock (_synapticsStateMachine)
             {
                 _synapticsStateMachine.DetectionThresholdTime = DetectionTime;
-                var state = _synapticsStateMachine.Update(fingerState, extraFingerState, _packageCtrl.XDelta, _packageCtrl.YDelta);
+                var state = _synapticsStateMachine.Update(fingerState, extraFingerState, _packetCtrl.XDelta, _packetCtrl.YDelta);
                 var newDetectionPercentage = _synapticsStateMachine.DetectionPercentage;
 
                 // Raw states go out only on change, so a steady Continue stream raises nothing.
